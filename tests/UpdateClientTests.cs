@@ -53,7 +53,10 @@ namespace Suction
             string shown = check();
             listener.Close();
             Assert.Equal(newer, shown != null);
-            Assert.Contains(newer ? "New version: " + version : "", shown ?? "");
+            if (newer)
+            {
+                Assert.Contains("New version: " + version, shown);
+            }
         }
 
         [Fact]
