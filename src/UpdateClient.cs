@@ -29,8 +29,11 @@ namespace Suction
                 // next we'll load manifest
                 XmlDocument appVerXML = new XmlDocument();
                 appVerXML.XmlResolver = null;
-                appVerXML.Load(strm);
-                strm.Close();
+                using (client)
+                using (strm)
+                {
+                    appVerXML.Load(strm);
+                }
 
                 // store appversion data in nodelist
                 XmlNodeList UpgradesList = appVerXML.GetElementsByTagName("application");
